@@ -1217,7 +1217,7 @@ namespace CutControl
 				int lampPwr = 0, lampOnDiff = 0;
 				// Stores the current diffuser position in savLampDiffPos; Closing moves the
 				// diffuser back there.
-				api.hardware.GetLampPwrOnDiff(ref lampPwr, ref lampOnDiff, ref savLampDiffPos);
+				api.hardware.GetLampPwrOnDiff(out lampPwr, out lampOnDiff, out savLampDiffPos);
 				radioButtonNone.Checked = true;
 				int onOff = 0, pwr = 0;
 				api.hardware.GetLampOnOff(ref onOff, ref pwr);									// get power currently on
@@ -1368,7 +1368,7 @@ namespace CutControl
 				// The current diffuser position is read into irlocOldDiffPos before radioButtonTop
 				// moves the diffuser, so OK or a tab change can put it back. Only positions 2 and
 				// 0 are restored.
-				api.hardware.GetLampPwrOnDiff(ref lampPwr, ref lampOnDiff, ref irlocOldDiffPos);
+				api.hardware.GetLampPwrOnDiff(out lampPwr, out lampOnDiff, out irlocOldDiffPos);
 				radioButtonTop.Checked = true;
 				waitingForLaserSpot = spotType.IRSpot;
 			}
@@ -1566,7 +1566,7 @@ namespace CutControl
 			{
 				api.hardware.GetCurrentFocusPositionEx(ref savZPosition, false);
 				api.hardware.FocusParZUV(1, ref errmsg);
-				bool rtn = api.hardware.CheckLaserStatus(hardwareType.UVCut, ref ls);
+				bool rtn = api.hardware.CheckLaserStatus(hardwareType.UVCut, out ls);
 				if (!rtn)
 				{
 					errmsg = api.GetMessage(msgID.UVCut_LaserOnDialogCaption);
@@ -1683,7 +1683,7 @@ namespace CutControl
 			{
 				if (checkBoxUVPower.Checked)	// checkbox checked - means on
 				{
-					bool rtn = api.hardware.CheckLaserStatus(hardwareType.UVCut, ref ls);
+					bool rtn = api.hardware.CheckLaserStatus(hardwareType.UVCut, out ls);
 					if (!rtn)
 					{
 						string msg = api.GetMessage(msgID.UVCut_LaserOnDialogCaption);
