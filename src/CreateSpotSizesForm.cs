@@ -1170,6 +1170,7 @@ namespace CutControl
             this.Controls.Add(this.buttonCancel);
             this.Controls.Add(this.tabControl1);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedSingle;
+            this.KeyPreview = true;
             this.MaximizeBox = false;
             this.MinimizeBox = false;
             this.Name = "CreateSpotSizesForm";
@@ -1400,6 +1401,8 @@ namespace CutControl
 					TurnOffIR();
 					api.IRLocated = true;
 					api.SetStageOffsets(hardwareMember.IRCap, ix, iy);
+					irLocatePixelX = ix;
+					irLocatePixelY = iy;
 
 					// restore the lamp diffuser to where it was when the IR laser spot function was called.
 					if (irlocOldDiffPos == 2)

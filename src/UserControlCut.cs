@@ -436,6 +436,7 @@ namespace CutControl
             this.Controls.Add(this.pictureBoxLaserPR);
             this.Controls.Add(this.pictureBoxCutFirst);
             this.Controls.Add(this.panel1);
+            this.ContextMenu = this.contextMenu1;
             this.Name = "UserControlCut";
             this.Size = new System.Drawing.Size(304, 320);
             this.Load += new System.EventHandler(this.UserControlCut_Load);

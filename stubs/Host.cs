@@ -270,6 +270,12 @@ namespace P3API
             return true;
         }
 
+        private void Mark(string mark)
+        {
+            overlay.Add(mark);
+            Say("overlay: " + mark);
+        }
+
         public void ClearOverlay()
         {
             overlay.Clear();
@@ -277,17 +283,17 @@ namespace P3API
 
         public void DrawCircleOnOverlay(int x, int y, Color color, int radius)
         {
-            overlay.Add("circle " + x + ", " + y + " r " + radius);
+            Mark("circle " + x + ", " + y + " r " + radius);
         }
 
         public void DrawSpotLocationIR(int x, int y)
         {
-            overlay.Add("IR spot " + x + ", " + y);
+            Mark("IR spot " + x + ", " + y);
         }
 
         public void DrawSpotLocationUV(int x, int y)
         {
-            overlay.Add("UV spot " + x + ", " + y);
+            Mark("UV spot " + x + ", " + y);
         }
 
         public void UpdateOverlay()
