@@ -115,7 +115,6 @@ namespace P3API
         public List<string> overlay = new List<string>();
         public Dictionary<hardwareMember, Point> pixelPositions = new Dictionary<hardwareMember, Point>();
         public List<string> jobs = new List<string>();
-        public List<string> Log = new List<string>();
 
         public P3api(bool enhancedLaser, int caps)
         {
@@ -129,7 +128,6 @@ namespace P3API
 
         private void Say(string line)
         {
-            Log.Add(line);
             Console.WriteLine("host: " + line);
         }
 
