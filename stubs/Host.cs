@@ -341,9 +341,15 @@ namespace P3API
             }
             container.caps[capIdx - 1] = new containerLocation { type = type, position = position, x = x, y = y };
             hardware.capInView = hardware.capWeightFound = (type == containerType.LCMSLIDE);
-            jobs.Add("move cap " + capIdx + " to " + type + " " + position + " at " + x + ", " + y);
+            return Record("move cap " + capIdx + " to " + type + " " + position + " at " + x + ", " + y, error);
+        }
+
+        /// <summary>Records a job, with its error when it failed, and says whether it succeeded.</summary>
+        private bool Record(string job, string error)
+        {
+            jobs.Add(job + (error == "" ? "" : " failed: " + error));
             Say(jobs[jobs.Count - 1]);
-            return true;
+            return error == "";
         }
 
         public bool CaptureItems(int position, bool all, float x1, float y1, float x2, float y2, bool suppressWarning, out int count, out string error)
@@ -352,12 +358,9 @@ namespace P3API
             count = 0;
             error = hardware.CheckLaserStatus(hardwareType.CAPTURE, out status) ? "" : GetMessage(msgID.CAPLASINOTREADY);
             CutCaptureSettings ccs = captureGroup.cutCaptureSettings;
-            string job = "capture " + position + " at " + x1 + ", " + y1 + " - " + x2 + ", " + y2 + " power " + ccs.IRPower + " duration " + ccs.IRDuration;
             if (error == "")
                 count = 1;
-            jobs.Add(job + (error == "" ? "" : " failed: " + error));
-            Say(jobs[jobs.Count - 1]);
-            return error == "";
+            return Record("capture " + position + " at " + x1 + ", " + y1 + " - " + x2 + ", " + y2 + " power " + ccs.IRPower + " duration " + ccs.IRDuration, error);
         }
 
         public bool CutItems(int position, float x1, float y1, float x2, float y2, float dashedLength, float dashedSkip, int speed, int power,
@@ -366,10 +369,7 @@ namespace P3API
             laserStatus status;
             jobId = jobs.Count;
             error = hardware.CheckLaserStatus(hardwareType.UVCut, out status) ? "" : GetMessage(msgID.UVCut_LaserOnDialogCaption);
-            string job = "cut " + position + " at " + x1 + ", " + y1 + " - " + x2 + ", " + y2 + " dashes " + dashedLength + "/" + dashedSkip + " speed " + speed + " power " + power;
-            jobs.Add(job + (error == "" ? "" : " failed: " + error));
-            Say(jobs[jobs.Count - 1]);
-            return error == "";
+            return Record("cut " + position + " at " + x1 + ", " + y1 + " - " + x2 + ", " + y2 + " dashes " + dashedLength + "/" + dashedSkip + " speed " + speed + " power " + power, error);
         }
     }
 }
