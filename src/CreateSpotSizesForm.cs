@@ -1367,9 +1367,10 @@ namespace CutControl
 				api.hardware.SetLampOn(0);
 				SetIR();
 				// The current diffuser position is read into irlocOldDiffPos before radioButtonTop
-				// moves the diffuser, so OK or a tab change can put it back. Only positions 2 and
-				// 0 are restored.
-				api.hardware.GetLampPwrOnDiff(out lampPwr, out lampOnDiff, out irlocOldDiffPos);
+				// moves the diffuser, so OK or a tab change can put it back; a second Locate IR
+				// keeps the first one's. Only positions 2 and 0 are restored.
+				if (waitingForLaserSpot != spotType.IRSpot)
+					api.hardware.GetLampPwrOnDiff(out lampPwr, out lampOnDiff, out irlocOldDiffPos);
 				radioButtonTop.Checked = true;
 				waitingForLaserSpot = spotType.IRSpot;
 			}
@@ -1459,11 +1460,12 @@ namespace CutControl
 		private void textBoxBias_TextChanged(object sender, System.EventArgs e)
 		{
 			// Skips events raised while the form is still loading, so the bias is not saved and
-			// the IR laser is not switched on before Load has finished.
+			// the IR laser is not switched on before Load has finished. SetIR parses the text
+			// into the bias that is then saved.
 			if (bFormLoaded)
 			{
-				SaveBiasSetting();
 				SetIR();
+				SaveBiasSetting();
 			}
 		}
 
@@ -1719,15 +1721,14 @@ namespace CutControl
 			{
 				return;
 			}
-			string errmsg = null;
 			if (api != null)
 			{
 				// The focus is saved only if the laser was off, so holding the button while
-				// already on keeps the original saved focus.
+				// already on keeps the original saved focus. Checking the box below moves it to
+				// the UV focus plane, once.
 				if (!checkBoxUVPower.Checked)	// not checked - previous state
 				{
 					api.hardware.GetCurrentFocusPositionEx(ref savZPosition, false);
-					api.hardware.FocusParZUV(1, ref errmsg);
 				}
                 // Set the UV laser power when we use the push-button laser
                 api.SetUVLaser(true, api.captureGroup.cutCaptureSettings.FirmwareUVPowerScale);
@@ -1934,11 +1935,11 @@ namespace CutControl
 				// sent with the bias of whichever size was selected on entry.
 				int savIRbias = api.captureGroup.cutCaptureSettings.IRBias;
 
+				api.captureGroup.cutCaptureSettings.Setting = (IRLaserSettings)index;
 				GetValuesFromUI(index, out float diam, out int irdur, out int irpow);
 
-				api.captureGroup.cutCaptureSettings.Setting = (IRLaserSettings)index;
 				// SpotRadius and IRSpotRadius are both set to half the typed diameter. If parsing
-				// fails, GetValuesFromUI leaves the diameter at 0, so the radius saved is 0.
+				// fails, GetValuesFromUI throws and this size keeps its saved values.
 				api.captureGroup.cutCaptureSettings.SpotRadius = diam / 2f;
 				api.captureGroup.cutCaptureSettings.IRSpotRadius = diam / 2f;
 				api.captureGroup.cutCaptureSettings.IRDuration = irdur;
@@ -2118,7 +2119,7 @@ namespace CutControl
 
 		private void GetValuesFromUI(int index, out float diameter, out int irduration, out int irpower)
 		{
-			// If parsing fails, every output stays 0.
+			// If parsing fails, the error is logged and thrown on, so no caller uses the zeros.
 			diameter = 0;
 			irpower = irduration = 0;
 			try 
@@ -2149,6 +2150,7 @@ namespace CutControl
 			{
 				api.UpdateStatusBarLog("Microdissect Options: Numeric conversion error");
 				api.WriteToLog("Microdissect Options: " + ex.Message);
+				throw;
 			}
 		}
 

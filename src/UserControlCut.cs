@@ -59,7 +59,7 @@ namespace CutControl
         private IContainer components;
         FileManager.laserSerializer laser = new FileManager.laserSerializer();  // Restore other setting
         private int uvCuttingSpeed = 100;
-        private float uvLaserPower = 80;  // 80% of full power.  Extending lifetime of crappy laser.
+        private float uvLaserPower = 800;  // 80% of full power, in tenths of a percent.  Extending lifetime of crappy laser.
         private int uvPulseFrequency = 1000;
         protected bool _LcmFirst = true;
 
@@ -226,6 +226,7 @@ namespace CutControl
             this.trackBarSpeed.Size = new System.Drawing.Size(144, 45);
             this.trackBarSpeed.TabIndex = 103;
             this.toolTip1.SetToolTip(this.trackBarSpeed, "UV cutting speed (microns/s)");
+            this.trackBarSpeed.KeyUp += new System.Windows.Forms.KeyEventHandler(this.trackBarSpeed_KeyUp);
             this.trackBarSpeed.MouseUp += new System.Windows.Forms.MouseEventHandler(this.trackBarSpeed_MouseUp);
             this.trackBarSpeed.MouseMove += new System.Windows.Forms.MouseEventHandler(this.trackBarSpeed_MouseMove);
             // 
@@ -695,13 +696,12 @@ namespace CutControl
                 this.buttonCapture1.Focus();
 
                 string lastCaptError = "";
+                // A failure with a message at any position makes the whole capture fail.
+                success = true;
                 // Loops positions 0 to ES_TRY_D-1. The loop bound comes from the enum value, so
                 // changing containerPosition changes how many items are processed.
                 for (int i = 0; i < (int)containerPosition.ES_TRY_D /*4*/; i++)
                 {
-                    // success is reset on every pass, so only a failure with a message on the last
-                    // pass is reported. Earlier failures get overwritten by later successes.
-                    success = true;
                     float _x1 = ((iX1 * pixelpermicron) + _zoomX);
                     float _y1 = ((iY1 * pixelpermicron) + _zoomY);
                     float _x2 = ((iX2 * pixelpermicron) + _zoomX);
@@ -729,9 +729,7 @@ namespace CutControl
                 SelectDrawingTool(userControlClicks.ARROW);
             }
 
-            // error holds only the last call's message. An earlier failure followed by a clean
-            // final call still logs "completed".
-            if (error == "")
+            if (success)
                 api.UpdateStatusBarLog("Capture completed.", null, null, null);
             
             return success;
@@ -883,16 +881,17 @@ namespace CutControl
 
         private void LoadUVSettingsFromXML()
         {
-            // Any read or parse failure is swallowed, and the field defaults stay. The stream is
-            // left open if Deserialize throws.
+            // Any read or parse failure is swallowed, and the field defaults stay.
             string fileName = api.hardware.fileMgr.GetXMLFilename(XMLFile.CUTZEROCENTER, false);
 
             try
             {
-                FileStream uvStream = new FileStream(fileName, FileMode.Open, FileAccess.Read);
-                XmlSerializer serializer = new XmlSerializer(typeof(laserSerializer));
-                laser = (laserSerializer)serializer.Deserialize(uvStream);
-                uvStream.Close();
+                using (FileStream uvStream = new FileStream(fileName, FileMode.Open, FileAccess.Read))
+                {
+                    XmlSerializer serializer = new XmlSerializer(typeof(laserSerializer));
+                    laser = (laserSerializer)serializer.Deserialize(uvStream);
+                    uvStream.Close();
+                }
                 this.uvCuttingSpeed = laser.uvCuttingSpeed;
                 this.uvLaserPower = laser.uvPower;
                 this.uvPulseFrequency = laser.uvPulseFrequency;
@@ -1002,7 +1001,6 @@ namespace CutControl
             {
                 api.hardware.EnhancedLaserSetPulseFrequency(uvPulseFrequency);
                 // The power loaded from XML is used directly as the trackbar value (0 to 1000).
-                // The field's default of 80 would mean 8 %.
                 trackBarUVPower.Value = (int)uvLaserPower;
                 updateUVPowerLabel();
             }
@@ -1624,6 +1622,12 @@ namespace CutControl
         {
             ALLControls_MouseMove(sender, e);
             updateUVCuttingSpeedLabel();
+        }
+
+        private void trackBarSpeed_KeyUp(object sender, KeyEventArgs e)
+        {
+            trackBarSpeed_MouseMove(null, null);
+            trackBarSpeed_MouseUp(null, null);
         }
 
         private void trackBarUVPowerKeyUp(object sender, KeyEventArgs e)

@@ -44,6 +44,7 @@ namespace CutControl.Tests
                 Assert.Equal(new[] { "10", "70", "35" }, new[] { "textBoxDiamS", "textBoxPowerM", "textBoxDurationL" }.Select(t => Host.Field<TextBox>(d, t).Text));
                 Host.Field<RadioButton>(d, "radioButtonL").Checked = true;
                 Host.Field<TextBox>(d, "textBoxDiamL").Text = "40";
+                Host.Field<TextBox>(d, "textBoxDiamM").Text = "2O";
                 Host.Field<TrackBar>(d, "trackBarSpotSize").Value = 300;
                 Assert.Equal("75", Host.Field<TextBox>(d, "textBoxPowerL").Text);
                 Assert.Equal("29", Host.Field<TextBox>(d, "textBoxDurationL").Text);
@@ -53,7 +54,7 @@ namespace CutControl.Tests
                 Assert.Equal(new[] { 75, 29 }, new[] { h.api.hardware.irSpotParameters[2, 0], h.api.hardware.irSpotParameters[2, 1] });
                 UserControlSelectROI1 roi = (UserControlSelectROI1)h.api.userControlSelectROI1;
                 Assert.Equal(IRLaserSettings.Medium, roi.spotSize);
-                Assert.Equal(70, roi.spotPower);
+                Assert.Equal(new object[] { 20f, 70 }, new object[] { roi.spotDiameter, roi.spotPower });
             }
         }
 
@@ -159,8 +160,10 @@ namespace CutControl.Tests
                 Assert.Equal(1000, h.api.hardware.focus);
                 Host.Raise(Host.Field<Button>(d, "buttonUVLaser"), "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 1, 1, 0));
                 Assert.True(h.api.hardware.uvOn);
+                Assert.Equal(1012, h.api.hardware.focus);
                 Host.Raise(Host.Field<Button>(d, "buttonUVLaser"), "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 1, 1, 0));
                 Assert.False(h.api.hardware.uvOn);
+                Assert.Equal(1000, h.api.hardware.focus);
             }
         }
 

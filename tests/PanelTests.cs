@@ -92,7 +92,7 @@ namespace CutControl.Tests
                 h.Click(h.panel, "buttonCutSolid1");
                 Assert.Equal(4, h.Jobs("cut").Count);
                 // Selection 10,20-110,100 at zoom 1 and 2 pixels a micron: 5,10-55,50.
-                Assert.Equal("cut 0 at 5, 10 - 55, 50 dashes 20/5 speed 100 power 80", h.Jobs("cut")[0]);
+                Assert.Equal("cut 0 at 5, 10 - 55, 50 dashes 20/5 speed 100 power 800", h.Jobs("cut")[0]);
                 Assert.Equal(new[] { "SetFocusEx(995)", "SetFocusEx(1000)" }, h.api.hardware.Log.Where(l => l.StartsWith("SetFocusEx")));
             }
         }
