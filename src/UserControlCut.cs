@@ -71,9 +71,9 @@ namespace CutControl
 
         private bool _RTL = false;
 
-        private bool firstime = true;
+        private bool firstTime = true;
 
-        private int[] icol = new int[25];
+        private int[] originalX = new int[25];
 
 
         public UserControlCut()
@@ -485,9 +485,8 @@ namespace CutControl
             object[] parameter = { 1 };
             if (methodInfo != null)
             {
-                object pret = methodInfo.Invoke(ParentForm, flags, null,
-                                                parameter, null);
-                api = (P3api)pret;
+                api = (P3api)methodInfo.Invoke(ParentForm, flags, null,
+                                               parameter, null);
             }
         }
 
@@ -584,7 +583,7 @@ namespace CutControl
 
             //sleep for 2 seconds -- to give settling time for cap after motion is completed.
             // so that image does not appear blurred.
-            System.Threading.Thread.Sleep((int)2000);
+            System.Threading.Thread.Sleep(2000);
 
             return success;
         }
@@ -775,11 +774,11 @@ namespace CutControl
                 {
                     float[] focusDoF;
                     this.api.hardware.GetFocusDoF(out focusDoF);
-                    var UVft = ((EnhCutCaptureSettings)api.captureGroup.cutCaptureSettings).UVSectionThickness;
+                    var sectionThickness = ((EnhCutCaptureSettings)api.captureGroup.cutCaptureSettings).UVSectionThickness;
                     // Focus drops by section thickness divided by the current objective's depth of
                     // field, so the cut is seen in video. For example, thickness 50 with DoF 10
                     // moves focus by -5. Thicknesses at or below 25 are not moved.
-                    if (UVft > minimumUVSectionThickness) this.api.ChangeFocus(-UVft / focusDoF[(int)api.hardware.CurrentObjective]);
+                    if (sectionThickness > minimumUVSectionThickness) this.api.ChangeFocus(-sectionThickness / focusDoF[(int)api.hardware.CurrentObjective]);
                 }
 
                 string lastCutError = "";
@@ -833,11 +832,11 @@ namespace CutControl
                 {
                     float[] focusDoF;
                     this.api.hardware.GetFocusDoF(out focusDoF);
-                    var UVft = ((EnhCutCaptureSettings)api.captureGroup.cutCaptureSettings).UVSectionThickness;
+                    var sectionThickness = ((EnhCutCaptureSettings)api.captureGroup.cutCaptureSettings).UVSectionThickness;
                     // Reverses the earlier focus shift by the same amount. Settings can change
                     // between the two reads, so a changed thickness or objective would leave focus
                     // off its starting plane.
-                    if (UVft > minimumUVSectionThickness) this.api.ChangeFocus(UVft / focusDoF[(int)api.hardware.CurrentObjective]);
+                    if (sectionThickness > minimumUVSectionThickness) this.api.ChangeFocus(sectionThickness / focusDoF[(int)api.hardware.CurrentObjective]);
                 }
             }
 
@@ -1193,30 +1192,30 @@ namespace CutControl
             int idx = 0;
 
             uint groupboxleft;
-            int multle, furthest, newleft;
+            int sign, furthest, newleft;
 
             // Record position of all the controls in the group box
             // for when Mirrored() is called to toggle the control between RTL and LTR mode
-            if (firstime)
+            if (firstTime)
             {
                 foreach (Control c in groupBox1.Controls)
                 {
-                    // icol holds 25 entries. More than 25 group box children would throw here.
-                    icol[idx] = c.Location.X;   // Save x pos of all the controls.
+                    // originalX holds 25 entries. More than 25 group box children would throw here.
+                    originalX[idx] = c.Location.X;   // Save x pos of all the controls.
                     ++idx;
                 }
-                firstime = false;
+                firstTime = false;
             }
 
             // This adjusts x pos of controls in its inner group box.
             groupboxleft = ((_RTL) ? (uint)groupBox1.Width : (uint)0);
 
-            // Ignoring the existing comment, multle is -1 in RTL mode to reflect around the group
+            // sign is -1 in RTL mode to reflect around the group
             // box width, and 1 otherwise.
-            multle = ((_RTL) ? -1 : 1);          // signum
+            sign = ((_RTL) ? -1 : 1);          // signum
 
             // Determine where (furthest away from left edge) does this control extends to?
-            if (multle > 0)
+            if (sign > 0)
             {
                 furthest = 0;                   // For left edge of a control, this is the straight line
             }
@@ -1233,7 +1232,7 @@ namespace CutControl
                 // In LTR mode newleft is the original X. In RTL mode it is width - (X + control
                 // width), so each right edge lands at the mirrored left edge. For example, width
                 // 224, X 13 and control 38 gives 173.
-                newleft = (int)groupboxleft + multle * ((icol[idx]) + (c.Width * furthest));
+                newleft = (int)groupboxleft + sign * ((originalX[idx]) + (c.Width * furthest));
                 c.Location = new Point(newleft, c.Location.Y);
                 ++idx;
             }
@@ -1364,8 +1363,7 @@ namespace CutControl
 
         public bool CheckLaserBypassState(laserStatus lstatus)
         {
-            bool result = CheckLaserBypassState(lstatus, BypassCapWeight, true);
-            return result;
+            return CheckLaserBypassState(lstatus, BypassCapWeight, true);
         }
 
         /// <summary>
@@ -1517,7 +1515,7 @@ namespace CutControl
                 }
 
                 // The tooltip, hardware bypass and button image are touched only when changeState
-                // is set. Both callers shown pass true.
+                // is set. Both callers pass true.
                 if (changeState)
                 {
                     // Update tool tip
