@@ -1201,7 +1201,7 @@ namespace CutControl
 		private void CreateSpotSizesForm_Load(object sender, System.EventArgs e)
 		{
 			CutCaptureSettings savedAllSettings = api.captureGroup.cutCaptureSettings;
-			propertyGridSettings.SelectedObject = (object)savedAllSettings;
+			propertyGridSettings.SelectedObject = savedAllSettings;
 			// This value is never saved.
 			radioButtonCapdiameter5.Checked = true;
 			if (api != null)
@@ -1478,8 +1478,7 @@ namespace CutControl
 				bool ok = api.AutoLocateIRSpot(_irbias, false, ref errmsg);
 				if (!ok)
 				{
-					string tmpmsg = errmsg + "     ";
-					MessageBox.Show(this, tmpmsg, "Auto Locate IR");
+					MessageBox.Show(this, errmsg + "     ", "Auto Locate IR");
 				}
 			}
 		}
@@ -1945,7 +1944,7 @@ namespace CutControl
 				api.captureGroup.cutCaptureSettings.IRDuration = irdur;
 				api.captureGroup.cutCaptureSettings.IRPower = irpow;
 				// The spot size index is also passed as a float in the second argument.
-				api.hardware.SetIRSpotParameters((IRLaserSettings)index, (float)index, irpow, irdur, savIRbias);
+				api.hardware.SetIRSpotParameters((IRLaserSettings)index, index, irpow, irdur, savIRbias);
 			}
 			catch	// if we can't find the state then there's nothing we can do
 			{
@@ -1958,7 +1957,7 @@ namespace CutControl
 			if (api == null)
 				return;
 			float dm;
-			int ir_dur, ir_pow, curLens;
+			int ir_dur, ir_pow, spotRadius;
 			string strErr = null;
 			try
 			{
@@ -1967,13 +1966,13 @@ namespace CutControl
 				GetValuesFromUI(_curSizeIndex, out dm, out ir_dur, out ir_pow);
 				// Integer radius in microns, e.g. diameter 25 gives 12, so stage steps of 2*12 =
 				// 24 are never wider than the spot.
-				curLens = (int)(dm / 2);	// int to make certain we don't overlap
+				spotRadius = (int)(dm / 2);	// int to make certain we don't overlap
 
 				// The diffuser is moved out before every test shot.
 				api.MoveLampDiffuser(0, true);
 				if (autoMove)
 				{
-					int len2 = curLens * 2;
+					int len2 = spotRadius * 2;
 					// Auto move makes a serpentine pattern. The stage steps sideways in the
 					// current x direction on six shots (xCount 0..5). On the seventh shot it steps
 					// once in y instead and reverses the x direction.
@@ -1997,7 +1996,7 @@ namespace CutControl
 				if (irLocatePixelX != 0 && irLocatePixelY != 0) 
 				{
 					api.ClearOverlay();
-					api.DrawCircleOnOverlay(irLocatePixelX, irLocatePixelY, Color.Red, curLens);
+					api.DrawCircleOnOverlay(irLocatePixelX, irLocatePixelY, Color.Red, spotRadius);
 				}
 			}
 			catch 
@@ -2076,10 +2075,10 @@ namespace CutControl
 		/// </summary>
 		private void CalcValuesFromTrackBar(out int power, out int duration)
 		{
-			const double core1 = 45d;
-			const double core2 = 5d;
-			power = (int)(core1 + Math.Sqrt(trackBarSpotSize.Value * 3d));
-			duration = (int)(core2 + Math.Sqrt(trackBarSpotSize.Value * 2d));
+			const double powerBase = 45d;
+			const double durationBase = 5d;
+			power = (int)(powerBase + Math.Sqrt(trackBarSpotSize.Value * 3d));
+			duration = (int)(durationBase + Math.Sqrt(trackBarSpotSize.Value * 2d));
 			Hardware.IRLaser.LimitPower(ref power);
 			Hardware.IRLaser.LimitDuration(ref duration);
 		}
@@ -2095,10 +2094,10 @@ namespace CutControl
 		/// </summary>
 		private int CalcTrackBarFromValues(int power, int duration)
 		{
-			const double core1 = 45d;
-			const double core2 = 5d;
-			int p = power < core1 ? 0 : (int)(Math.Pow(power - core1, 2) / 3d);
-			int d = duration < core2 ? 0 : (int)(Math.Pow(duration - core2, 2) / 2d);
+			const double powerBase = 45d;
+			const double durationBase = 5d;
+			int p = power < powerBase ? 0 : (int)(Math.Pow(power - powerBase, 2) / 3d);
+			int d = duration < durationBase ? 0 : (int)(Math.Pow(duration - durationBase, 2) / 2d);
 			int val = (p + d)/2;
 			val = val > trackBarSpotSize.Maximum ? trackBarSpotSize.Maximum : val;
 			val = val < trackBarSpotSize.Minimum ? trackBarSpotSize.Minimum : val;
@@ -2179,8 +2178,7 @@ namespace CutControl
 			{
 				if (!api.hardware.FindInstrument(hardwareType.UVCut))
 				{
-					String str = "No UV laser installed.";
-					api.UpdateStatusBarLog(str);
+					api.UpdateStatusBarLog("No UV laser installed.");
 					string tmpStr = "The UV laser is not installed on this instrument.";
 					tmpStr += "\nUV Locate settings will not be active.";
 					MessageBox.Show(this,tmpStr,"UV Laser is not installed",MessageBoxButtons.OK,MessageBoxIcon.Warning);
