@@ -889,7 +889,6 @@ namespace CutControl
                 {
                     XmlSerializer serializer = new XmlSerializer(typeof(laserSerializer));
                     laser = (laserSerializer)serializer.Deserialize(uvStream);
-                    uvStream.Close();
                 }
                 this.uvCuttingSpeed = laser.uvCuttingSpeed;
                 this.uvLaserPower = laser.uvPower;
@@ -1210,8 +1209,7 @@ namespace CutControl
             // This adjusts x pos of controls in its inner group box.
             groupboxleft = ((_RTL) ? (uint)groupBox1.Width : (uint)0);
 
-            // sign is -1 in RTL mode to reflect around the group
-            // box width, and 1 otherwise.
+            // sign is -1 in RTL mode to reflect around the group box width, and 1 otherwise.
             sign = ((_RTL) ? -1 : 1);          // signum
 
             // Determine where (furthest away from left edge) does this control extends to?
@@ -1624,7 +1622,7 @@ namespace CutControl
 
         private void trackBarSpeed_KeyUp(object sender, KeyEventArgs e)
         {
-            trackBarSpeed_MouseMove(null, null);
+            updateUVCuttingSpeedLabel();
             trackBarSpeed_MouseUp(null, null);
         }
 
